@@ -1,0 +1,80 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using Xunit;
+
+namespace MinnesotaWhist.Tests
+{
+    public class GameTests
+    {
+        private static Game NewGame()
+        {
+            Game oGame = new Game();
+            oGame.AddPlayer(new BillyAI());
+            oGame.AddPlayer(new LeanneAI());
+            oGame.AddPlayer(new EdwardAI());
+            oGame.AddPlayer(new MargaretAI());
+            return oGame;
+        }
+
+        [Fact]
+        public void ComputerPlayersPlayAWholeGame()
+        {
+            Game oGame = NewGame();
+            Thread oThread = new Thread(oGame.Start);
+            oThread.IsBackground = true;
+            oThread.Start();
+
+            Assert.True(oThread.Join(TimeSpan.FromMinutes(30)), "the game did not finish");
+            Assert.Equal(GameState.GameOver, oGame.State);
+            Assert.True(Math.Max(oGame.Team1Score, oGame.Team2Score) >= 13);
+            Assert.Equal(oGame.Team1Score > oGame.Team2Score ? 1 : 2, oGame.GameWinner);
+        }
+
+        /// <summary>
+        /// Runs Game's own scoring of one hand on a fresh game and returns both teams' scores.
+        /// </summary>
+        private static (int, int) ScoreHand(bool bHigh, int iGrandPlayer, int iTeam1Tricks, int iTeam2Tricks)
+        {
+            Game oGame = NewGame();
+            Type oType = typeof(Game);
+            BindingFlags eFlags = BindingFlags.NonPublic | BindingFlags.Instance;
+            oType.GetField("m_bHigh", eFlags).SetValue(oGame, bHigh);
+            oType.GetField("m_iGrandPlayer", eFlags).SetValue(oGame, iGrandPlayer);
+            oType.GetField("m_iTeam1Tricks", eFlags).SetValue(oGame, iTeam1Tricks);
+            oType.GetField("m_iTeam2Tricks", eFlags).SetValue(oGame, iTeam2Tricks);
+            oType.GetField("m_oCurrentTrick", eFlags).SetValue(oGame, new Trick());
+            oType.GetMethod("Score", eFlags).Invoke(oGame, null);
+            return (oGame.Team1Score, oGame.Team2Score);
+        }
+
+        [Fact]
+        public void HandScoring()
+        {
+            // High hand: the side with more tricks scores its tricks over six.
+            Assert.Equal((1, 0), ScoreHand(true, 0, 7, 6));
+            // The grander's side loses: the points double.
+            Assert.Equal((0, 4), ScoreHand(true, 2, 5, 8));
+            Assert.Equal((6, 0), ScoreHand(true, 3, 9, 4));
+            // Low hand: the side with fewer tricks gets the other side's tricks over six.
+            Assert.Equal((0, 7), ScoreHand(false, -1, 13, 0));
+            Assert.Equal((1, 0), ScoreHand(false, -1, 6, 7));
+        }
+
+        [Fact]
+        public void SeatingErrors()
+        {
+            Game oGame = new Game();
+            Assert.Throws<Exception>(() => oGame.Start());
+
+            oGame.AddPlayer(new LeanneAI());
+            oGame.AddPlayer(new BillyAI());
+            oGame.AddPlayer(new LeanneAI());
+            Assert.Equal("Leanne(2)", oGame.Players[2].GetName());
+            Assert.Throws<Exception>(() => oGame.Start());
+
+            oGame.AddPlayer(new EdwardAI());
+            Assert.Throws<Exception>(() => oGame.AddPlayer(new MargaretAI()));
+        }
+    }
+}
