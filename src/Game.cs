@@ -388,8 +388,8 @@ namespace MinnesotaWhist
 
         /// <summary>
         /// Waits until every player has a bid card, then reveals bids in order starting at the
-        /// dealer. The first black card (spades or clubs) grands: the hand is played high and later
-        /// bids stay hidden.
+        /// seat after the dealer. The first black card (spades or clubs) grands: the hand is played
+        /// high and later bids stay hidden.
         /// </summary>
         private void Bid()
         {
@@ -430,14 +430,13 @@ namespace MinnesotaWhist
             m_bHigh = false;
             for (int i = 0; i < 4; ++i)
             {
-                // Reveal order begins with the dealer, not the seat after: the dealer is 3, so the
-                // order is 3, 0, 1, 2.
-                iGranded = (m_iCurrentDealer + i) % 4;
+                // Reveal order begins with the seat after the dealer: the dealer is 3, so the
+                // order is 0, 1, 2, 3.
+                iGranded = (m_iCurrentDealer + 1 + i) % 4;
                 m_oBids[iGranded] = m_oPlayers[iGranded].ShowBid();
                 for (int j = 0; j < 4; ++j)
                 {
-                    // The reveal index i is passed here, not the seat iGranded.
-                    m_oPlayers[j].PlayerBidReady(i);
+                    m_oPlayers[j].PlayerBidShown(iGranded);
                 }
                 System.Threading.Thread.Sleep(50);
 

@@ -62,6 +62,28 @@ namespace MinnesotaWhist.Tests
         }
 
         [Fact]
+        public void BidsAreShownFromTheSeatAfterTheDealer()
+        {
+            // Seats 0 and 1 hold 14 honour points and bid black; seats 2 and 3 hold none and bid red.
+            Game oGame = NewGame();
+            Card[] aoStrong = { new Card(Suit.Spades, 1), new Card(Suit.Spades, 13), new Card(Suit.Spades, 12), new Card(Suit.Spades, 11), new Card(Suit.Clubs, 1) };
+            Card[] aoWeak = { new Card(Suit.Hearts, 2), new Card(Suit.Hearts, 3) };
+            for (int i = 0; i < 4; ++i)
+            {
+                foreach (Card oCard in i < 2 ? aoStrong : aoWeak)
+                {
+                    oGame.Players[i].Deal(oCard);
+                }
+            }
+            BindingFlags eFlags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(Game).GetField("m_iCurrentDealer", eFlags).SetValue(oGame, 0);
+            typeof(Game).GetMethod("Bid", eFlags).Invoke(oGame, null);
+
+            Assert.True(oGame.High);
+            Assert.Same(oGame.Players[1], oGame.GrandPlayer);
+        }
+
+        [Fact]
         public void SeatingErrors()
         {
             Game oGame = new Game();
