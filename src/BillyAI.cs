@@ -398,6 +398,11 @@ namespace MinnesotaWhist
                }
             }
          }
+         // With no card of that colour, bid the lowest card of the other colour.
+         if (oBest == null)
+         {
+            oBest = LowCard();
+         }
          m_oBidCard = oBest;
       }
       #endregion

@@ -406,6 +406,12 @@ namespace MinnesotaWhist
 				}
 			}
 
+			// With no card of that colour, bid the lowest card of the other colour.
+			if ( oBid == null )
+			{
+				oBid = LowCard ( );
+			}
+
 			m_oBidCard = oBid;
 		}
 	}

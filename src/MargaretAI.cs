@@ -397,9 +397,7 @@ namespace MinnesotaWhist
                      (oCard.Suit == Suit.Hearts ||
                      oCard.Suit == Suit.Diamonds)))
                 {
-                    // Keeps the lowest card of the chosen colour, with an ace ranked high. If no
-                    // card of that colour is held, the bid stays null and the server waits
-                    // forever.
+                    // Keeps the lowest card of the chosen colour, with an ace ranked high.
                     if (oCard2.Value == 1 ||
                         (oCard2.Value > oCard.Value &&
                         oCard.Value != 1))
@@ -407,6 +405,12 @@ namespace MinnesotaWhist
                         oCard2 = oCard;
                     }
                 }
+            }
+
+            // With no card of that colour, bid the lowest card of the other colour.
+            if (oCard2 == null)
+            {
+                oCard2 = LowCard();
             }
 
             m_oBidCard = oCard2;

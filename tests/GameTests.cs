@@ -1,10 +1,29 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using Xunit;
 
 namespace MinnesotaWhist.Tests
 {
+    /// <summary>
+    /// Passes every call on to m_oPlayer and keeps the seats that PlayerBidShown is told of.
+    /// </summary>
+    public class BidShownRecorder : DispatchProxy
+    {
+        public IPlayer m_oPlayer;
+        public List<int> m_liShown = new List<int>();
+
+        protected override object Invoke(MethodInfo oMethod, object[] aoArgs)
+        {
+            if (oMethod.Name == nameof(IPlayer.PlayerBidShown))
+            {
+                m_liShown.Add((int)aoArgs[0]);
+            }
+            return oMethod.Invoke(m_oPlayer, aoArgs);
+        }
+    }
+
     public class GameTests
     {
         private static Game NewGame()
@@ -66,6 +85,9 @@ namespace MinnesotaWhist.Tests
         {
             // Seats 0 and 1 hold 14 honour points and bid black; seats 2 and 3 hold none and bid red.
             Game oGame = NewGame();
+            IPlayer oRecorder = DispatchProxy.Create<IPlayer, BidShownRecorder>();
+            ((BidShownRecorder)oRecorder).m_oPlayer = new BillyAI();
+            oGame.Players[0] = new ServerPlayer(oRecorder);
             Card[] aoStrong = { new Card(Suit.Spades, 1), new Card(Suit.Spades, 13), new Card(Suit.Spades, 12), new Card(Suit.Spades, 11), new Card(Suit.Clubs, 1) };
             Card[] aoWeak = { new Card(Suit.Hearts, 2), new Card(Suit.Hearts, 3) };
             for (int i = 0; i < 4; ++i)
@@ -81,6 +103,8 @@ namespace MinnesotaWhist.Tests
 
             Assert.True(oGame.High);
             Assert.Same(oGame.Players[1], oGame.GrandPlayer);
+            // Seat 1 is shown first and grands, so the players are told of seat 1 alone.
+            Assert.Equal(new[] { 1 }, ((BidShownRecorder)oRecorder).m_liShown);
         }
 
         [Fact]

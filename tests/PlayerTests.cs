@@ -52,6 +52,9 @@ namespace MinnesotaWhist.Tests
             Assert.Equal("3C", Bid(Holding(oType, "AS", "AH", "KD", "QC", "5S", "3C", "2H")));
             // 12 points bid the lowest red card; the red ace counts high.
             Assert.Equal("4H", Bid(Holding(oType, "AS", "AH", "KD", "JC", "3C", "9D", "4H")));
+            // With no card of the colour wanted, the lowest card of the other colour is bid.
+            Assert.Equal("4C", Bid(Holding(oType, "9S", "4C", "10C")));
+            Assert.Equal("JH", Bid(Holding(oType, "AH", "AD", "KH", "QD", "JH")));
         }
 
         private static string Play(Type oType, bool bHigh, string[] asTrick, params string[] asHand)
