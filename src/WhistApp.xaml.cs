@@ -21,7 +21,8 @@ namespace MinnesotaWhist
       #endregion
       #region Constructors
       /// <summary>
-      /// Card images load before the Game exists; a failure there is shown and leaves Game null.
+      /// Card images load before the Game exists; a failure there is shown and leaves Game null, and
+      /// Main then opens no window.
       /// </summary>
       static WhistApp()
       {
@@ -44,6 +45,10 @@ namespace MinnesotaWhist
          try
          {
             WhistApp app = new WhistApp();
+            if (g_oGame == null)
+            {
+               return;
+            }
             WhistWindow winContent = new WhistWindow();
             app.Run(winContent);
          }

@@ -25,10 +25,12 @@ namespace MinnesotaWhist
 			}
 			else
 			{
-				FileStream oFile = new FileStream(sFilename, FileMode.Open);
-				UIElement oElement = (UIElement)XamlReader.Load(oFile);
-				g_dictUIElements[sFilename] = oElement;
-				return oElement;
+				using (FileStream oFile = new FileStream(sFilename, FileMode.Open))
+				{
+					UIElement oElement = (UIElement)XamlReader.Load(oFile);
+					g_dictUIElements[sFilename] = oElement;
+					return oElement;
+				}
 			}
 		}
 	}
