@@ -104,8 +104,7 @@ namespace MinnesotaWhist
         {
             get
             {
-                IPlayer[] oP = m_oPlayers;
-                return oP;
+                return m_oPlayers;
             }
         }
 
@@ -393,7 +392,7 @@ namespace MinnesotaWhist
         /// </summary>
         private void Bid()
         {
-            int iGranded = 0;
+            int iBidder = 0;
             bool bReady = false;
 
             m_eState = GameState.Bidding;
@@ -432,24 +431,24 @@ namespace MinnesotaWhist
             {
                 // Reveal order begins with the seat after the dealer: the dealer is 3, so the
                 // order is 0, 1, 2, 3.
-                iGranded = (m_iCurrentDealer + 1 + i) % 4;
-                m_oBids[iGranded] = m_oPlayers[iGranded].ShowBid();
+                iBidder = (m_iCurrentDealer + 1 + i) % 4;
+                m_oBids[iBidder] = m_oPlayers[iBidder].ShowBid();
                 for (int j = 0; j < 4; ++j)
                 {
-                    m_oPlayers[j].PlayerBidShown(iGranded);
+                    m_oPlayers[j].PlayerBidShown(iBidder);
                 }
                 System.Threading.Thread.Sleep(50);
 
-                if (m_oBids[iGranded].Suit == Suit.Spades ||
-                    m_oBids[iGranded].Suit == Suit.Clubs)
+                if (m_oBids[iBidder].Suit == Suit.Spades ||
+                    m_oBids[iBidder].Suit == Suit.Clubs)
                 {
                     m_bHigh = true;
-                    m_iGrandPlayer = iGranded;
+                    m_iGrandPlayer = iBidder;
 
 #region Grand         
                     for (int j = 0; j < 4; ++j)
                     {
-                        m_oPlayers[j].PlayerGranded(iGranded);
+                        m_oPlayers[j].PlayerGranded(iBidder);
                     }
 
                     // Stop at the first grand, so m_iGrandPlayer is always the earliest black bid
@@ -467,17 +466,17 @@ namespace MinnesotaWhist
         /// </summary>
         private void PlayHand()
         {
-            int iLeadCard = 0;
+            int iLeadPlayer = 0;
             int iPlayer = 0;
             Card oCard = null;
 
             if (m_bHigh)
             {
-                iLeadCard = (m_iGrandPlayer + 1) % 4;
+                iLeadPlayer = (m_iGrandPlayer + 1) % 4;
             }
             else
             {
-                iLeadCard = (m_iCurrentDealer + 1) % 4;
+                iLeadPlayer = (m_iCurrentDealer + 1) % 4;
             }
 
             m_oCurrentTrick = new Trick();
@@ -499,7 +498,7 @@ namespace MinnesotaWhist
                     {
                         break;
                     }
-                    iPlayer = (iLeadCard + j) % 4;
+                    iPlayer = (iLeadPlayer + j) % 4;
                     m_iPlayerTurn = iPlayer;
                     oCard = m_oPlayers[iPlayer].Play();
 
@@ -552,7 +551,7 @@ namespace MinnesotaWhist
                 }
                 #endregion
 
-                iLeadCard = m_iLastWinner;
+                iLeadPlayer = m_iLastWinner;
             }
         }
 
