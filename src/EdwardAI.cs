@@ -65,7 +65,7 @@ namespace MinnesotaWhist
 					{
 						oCard = LowCard ( );
 					}
-					// See if I have a card to try and tank the trick.
+					// See if I have a card to try and take the trick.
 					else if ( oTempCard.CompareTo ( m_oTrick.HighCard ) > 0 )
 					{
 						oCard = oTempCard;
@@ -76,13 +76,13 @@ namespace MinnesotaWhist
 						oCard = LowCard ( m_oTrick.StartingSuit );
 					}
 				}
-				else // I will try to win the trick.
+				else // I will try to lose the trick.
 				{
 					// See if I have the starting suit.
 					oTempCard = HighCard ( m_oTrick.StartingSuit );
 					if ( oTempCard == null )
 					{
-						// I don't have the starting suit, so play my high trump on the trick.
+						// I don't have the starting suit, so throw off my highest card.
 						oCard = HighCard ( );
 					}
 					// If my high card is below the trick's high card, play it.
@@ -92,7 +92,7 @@ namespace MinnesotaWhist
 					}
 					else
 					{
-						// Play the highest sweeping card that doesn't sweep.
+						// Play the highest card of the suit that doesn't sweep.
 						oCard = oTempCard;
 						for ( int i = 0; i < m_oHand.Count; ++i )
 						{
@@ -162,8 +162,7 @@ namespace MinnesotaWhist
 
 		public bool IsBidReady ( )
 		{
-			// Set only when BidThread finishes. If the hand holds neither suit of the chosen
-			// group, it stays null and this never turns true.
+			// Set only when BidThread finishes.
 			return ( m_oBidCard != null );
 		}
 
@@ -311,7 +310,7 @@ namespace MinnesotaWhist
 			int iWeight = 0;
 			Card oTempCard = null;
 			Card oBid = null;
-			bool bPlayLow = false;
+			bool bPlayHigh = false;
 
 			// First hand.  Sort it.
 			m_oHand.ReverseSort ( );
@@ -341,14 +340,14 @@ namespace MinnesotaWhist
 				}
 			}
 
-			// If I computed a higher weight for high cards, then I will play low.
+			// If I computed a higher weight for high cards, then I will play high.
 			if ( iWeight >= 13 )
 			{
-				bPlayLow = true;
+				bPlayHigh = true;
 			}
 			else
 			{
-				bPlayLow = false;
+				bPlayHigh = false;
 			}
 
 			for ( int i = 0; i < m_oHand.Count; ++i )
@@ -356,19 +355,19 @@ namespace MinnesotaWhist
 				oTempCard = m_oHand.Cards [ i ];
 				if ( oBid == null )
 				{
-					// If I need to play low, then look for lowest trump or high of unwanted suit.
-					if ( bPlayLow )
+					// If I need to play high, then look for the lowest black card.
+					if ( bPlayHigh )
 					{
-						// Clubs are low trump. 
+						// Black cards grand.
 						if ( oTempCard.Suit == Suit.Clubs || oTempCard.Suit == Suit.Spades )
 						{
 							oBid = oTempCard;
 						}
 					}
-					// If I need to play high, then look forplay high.  Just get a trump for now.
+					// If I need to play low, then look for the lowest red card.
 					else
 					{
-						// Hearts are high trump. 
+						// Red cards do not grand.
 						if ( oTempCard.Suit == Suit.Hearts || oTempCard.Suit == Suit.Diamonds )
 						{
 							oBid = oTempCard;
@@ -377,10 +376,10 @@ namespace MinnesotaWhist
 				}
 				else
 				{
-					// If I need to play low, then look for lowest trump or high of unwanted suit.
-					if ( bPlayLow )
+					// If I need to play high, then look for the lowest black card.
+					if ( bPlayHigh )
 					{
-						// Clubs are low trump. 
+						// Black cards grand.
 						if ( oTempCard.Suit == Suit.Clubs || oTempCard.Suit == Suit.Spades )
 						{
 							// Want to try to get an Ace rather than discard it.
@@ -390,10 +389,10 @@ namespace MinnesotaWhist
 							}
 						}
 					}
-					// If I need to play high, then look forplay high.  Just get a trump for now.
+					// If I need to play low, then look for the lowest red card.
 					else
 					{
-						// Hearts are high trump. 
+						// Red cards do not grand.
 						if ( oTempCard.Suit == Suit.Hearts || oTempCard.Suit == Suit.Diamonds )
 						{
 							// Want to try to get an Ace rather than discard it.
