@@ -219,7 +219,7 @@ namespace MinnesotaWhist
       {
          Card oCard = null;
          Card oHigh = null;
-         //high crack logic
+         //high card logic
          for (int i = 0; i < m_oHand.Count; i++)//brute force algorithm
          {
             oCard = m_oHand.Cards[i];
@@ -242,7 +242,7 @@ namespace MinnesotaWhist
       {
          Card oCard = null;
          Card oHigh = null;
-         //high crack logic
+         //high card logic
          for (int i = 0; i < m_oHand.Count; i++)//brute force algorithm
          {
             oCard = m_oHand.Cards[i];
@@ -272,7 +272,7 @@ namespace MinnesotaWhist
       {
          Card oCard = null;
          Card oLow = null;
-         //low crack logic
+         //low card logic
          for (int i = 0; i < m_oHand.Count; i++)//brute force algorithm
          {
             oCard = m_oHand.Cards[i];
@@ -295,7 +295,7 @@ namespace MinnesotaWhist
       {
          Card oCard = null;
          Card oLow = null;
-         //low crack logic
+         //low card logic
          for (int i = 0; i < m_oHand.Count; i++)//brute force algorithm
          {
             oCard = m_oHand.Cards[i];
@@ -335,7 +335,7 @@ namespace MinnesotaWhist
          m_oHand.ReverseSort();
          m_oBidCard = null;
          
-         //Count the hand where "Spurs are worth one point, attempt receives two, crack is rewarded three, and the big crack is worth four points."
+         //Count the hand where jacks are worth one point, queens two, kings three and aces four.
          for (int i = 0; i < m_oHand.Count; i++)
          {
             oCard = m_oHand.Cards[i];
