@@ -42,7 +42,7 @@ namespace MinnesotaWhist
         {
             Card oCard = null;
             Card oHighCard = null;
-            Card oCard2 = null;
+            Card oHandCard = null;
 
             if (m_oTrick.Count == 0)
             {
@@ -99,15 +99,15 @@ namespace MinnesotaWhist
 
                         for (int i = 0; i < m_oHand.Count; ++i)
                         {
-                            oCard2 = m_oHand.Cards[i];
-                            if (oCard2.Suit == m_oTrick.StartingSuit)
+                            oHandCard = m_oHand.Cards[i];
+                            if (oHandCard.Suit == m_oTrick.StartingSuit)
                             {
-                                if ((oCard2.CompareTo(oCard) > 0 &&
-                                     oCard2.CompareTo(m_oTrick.HighCard) < 0) ||
-                                    (oCard2.CompareTo(oCard) < 0 &&
+                                if ((oHandCard.CompareTo(oCard) > 0 &&
+                                     oHandCard.CompareTo(m_oTrick.HighCard) < 0) ||
+                                    (oHandCard.CompareTo(oCard) < 0 &&
                                      oCard.CompareTo(m_oTrick.HighCard) > 0))
                                 {
-                                    oCard = oCard2;
+                                    oCard = oHandCard;
                                 }
                             }
                         }
@@ -337,12 +337,12 @@ namespace MinnesotaWhist
         {
             int iPoints = 0;
             Card oCard = null;
-            Card oCard2 = null;
+            Card oBid = null;
             bool bHigh = false;
 
             m_oHand.ReverseSort();
 
-            #region RolloverPoints
+            #region CountPoints
             // Stays null while the bid is computed, so IsBidReady stays false until the final
             // assignment.
             m_oBidCard = null;
@@ -381,7 +381,7 @@ namespace MinnesotaWhist
             for (int i = 0; i < m_oHand.Count; ++i)
             {
                 oCard = m_oHand.Cards[i];
-                if (oCard2 == null)
+                if (oBid == null)
                 {
                     if ((bHigh &&
                          (oCard.Suit == Suit.Clubs ||
@@ -390,7 +390,7 @@ namespace MinnesotaWhist
                          (oCard.Suit == Suit.Hearts ||
                          oCard.Suit == Suit.Diamonds)))
                     {
-                        oCard2 = oCard;
+                        oBid = oCard;
                     }
                     continue;
                 }
@@ -402,22 +402,22 @@ namespace MinnesotaWhist
                      oCard.Suit == Suit.Diamonds)))
                 {
                     // Keeps the lowest card of the chosen colour, with an ace ranked high.
-                    if (oCard2.Value == 1 ||
-                        (oCard2.Value > oCard.Value &&
+                    if (oBid.Value == 1 ||
+                        (oBid.Value > oCard.Value &&
                         oCard.Value != 1))
                     {
-                        oCard2 = oCard;
+                        oBid = oCard;
                     }
                 }
             }
 
             // With no card of that colour, bid the lowest card of the other colour.
-            if (oCard2 == null)
+            if (oBid == null)
             {
-                oCard2 = LowCard();
+                oBid = LowCard();
             }
 
-            m_oBidCard = oCard2;
+            m_oBidCard = oBid;
         }
     }
 }
