@@ -56,11 +56,11 @@ namespace MinnesotaWhist
 			Card oRetval = null;
 
 			System.Drawing.Point oStart = GetLocalHandPosition();
-			System.Drawing.Rectangle oImage = new System.Drawing.Rectangle(oStart, new System.Drawing.Size((oHand.Count - 1) * 14 + 72, 96));
+			System.Drawing.Rectangle oImage = new System.Drawing.Rectangle(oStart, new System.Drawing.Size((oHand.Count - 1) * Constants.CardOverlap + Constants.CardWidth, Constants.CardHeight));
 
 			if (oImage.Contains(p.X, p.Y))
 			{
-				int iCard = (p.X - oStart.X) / 14;
+				int iCard = (p.X - oStart.X) / Constants.CardOverlap;
 				if (iCard >= oHand.Count)
 					iCard = oHand.Count - 1;
 
@@ -113,7 +113,6 @@ namespace MinnesotaWhist
 			
 			oText.Text = "You WIN!";
 			oText.FontSize = 50;
-			Size s = oText.DesiredSize;
 
 			Random oRand = new Random();
 
@@ -129,7 +128,7 @@ namespace MinnesotaWhist
 				// 0 goes to the top edge, 1 to the bottom, 2 to the left and 3 to the right. 0 and
 				// 1 pick a random x, 2 and 3 a random y.
 				int iDir = oRand.Next(4);
-				int i2 = (iDir < 2) ? oRand.Next((int)m_wnd.GameCanvas.ActualWidth) : oRand.Next((int)m_wnd.GameCanvas.ActualHeight);
+				int iEdgePosition = (iDir < 2) ? oRand.Next((int)m_wnd.GameCanvas.ActualWidth) : oRand.Next((int)m_wnd.GameCanvas.ActualHeight);
 
 				// The cast truncates before the multiply, so durations are whole seconds from 5 to
 				// 19. For example, 0.5 gives 12.5, then 12, then 12000 ms.
@@ -139,16 +138,16 @@ namespace MinnesotaWhist
 				switch (iDir)
 				{
 					case 0:
-						end = new Thickness(i2, 0, 0, 0);
+						end = new Thickness(iEdgePosition, 0, 0, 0);
 						break;
 					case 1:
-						end = new Thickness(i2, m_wnd.GameCanvas.ActualHeight, 0, 0);
+						end = new Thickness(iEdgePosition, m_wnd.GameCanvas.ActualHeight, 0, 0);
 						break;
 					case 2:
-						end = new Thickness(0, i2, 0, 0);
+						end = new Thickness(0, iEdgePosition, 0, 0);
 						break;
 					case 3:
-						end = new Thickness(m_wnd.GameCanvas.ActualWidth, i2, 0, 0);
+						end = new Thickness(m_wnd.GameCanvas.ActualWidth, iEdgePosition, 0, 0);
 						break;
 					default:
 						end = new Thickness(0, 0, 0, 0);
@@ -185,7 +184,6 @@ namespace MinnesotaWhist
 
 			oText.Text = "You lose!";
 			oText.FontSize = 50;
-			Size s = oText.DesiredSize;
 
 			Random oRand = new Random();
 
@@ -300,12 +298,12 @@ namespace MinnesotaWhist
 			oMinnesota.Width = 16;
 			oMinnesota.Height = 261;
 			// Centred vertically in the area above the 96 px hand strip.
-			oMinnesota.Margin = new Thickness(20, (m_wnd.GameCanvas.ActualHeight - oMinnesota.Height - 96) / 2, 0, 0);
+			oMinnesota.Margin = new Thickness(Constants.PlayingAreaBorder, (m_wnd.GameCanvas.ActualHeight - oMinnesota.Height - Constants.CardHeight) / 2, 0, 0);
 			oMinnesota.Fill = new ImageBrush(imgMinnesota);
 
 			oWhist.Width = 16;
 			oWhist.Height = 113;
-			oWhist.Margin = new Thickness(m_wnd.GameCanvas.ActualWidth - oWhist.Width - 20, (m_wnd.GameCanvas.ActualHeight - oWhist.Height - 96) / 2, 0, 0);
+			oWhist.Margin = new Thickness(m_wnd.GameCanvas.ActualWidth - oWhist.Width - Constants.PlayingAreaBorder, (m_wnd.GameCanvas.ActualHeight - oWhist.Height - Constants.CardHeight) / 2, 0, 0);
 			oWhist.Fill = new ImageBrush(imgWhist);
 
 			m_wnd.GameCanvas.Children.Add(oMinnesota);
@@ -323,15 +321,15 @@ namespace MinnesotaWhist
 
 			BitmapImage imgStroke = ImageLoader.LoadImage("data/images/minnesota_stroke.png");
 
-			oOutline.Width = 72;
-			oOutline.Height = 96;
+			oOutline.Width = Constants.CardWidth;
+			oOutline.Height = Constants.CardHeight;
 			oOutline.Margin = new Thickness(x, y, 0, 0);
 			oOutline.Fill = Brushes.Transparent;
 			oOutline.Stroke = Brushes.Red;
 
 			oSmallSuit.Width = imgStroke.Width;
 			oSmallSuit.Height = imgStroke.Height;
-			oSmallSuit.Margin = new Thickness(x + (72 - imgStroke.Width) / 2, y + (96 - oSmallSuit.Height) / 2, 0, 0);
+			oSmallSuit.Margin = new Thickness(x + (Constants.CardWidth - imgStroke.Width) / 2, y + (Constants.CardHeight - oSmallSuit.Height) / 2, 0, 0);
 			oSmallSuit.Fill = new ImageBrush(imgStroke);
 
 			if (bSelected)
@@ -348,8 +346,8 @@ namespace MinnesotaWhist
 		private Rectangle DrawCardImage(int x, int y, BitmapImage img)
 		{
 			Rectangle oImage = new Rectangle();
-			oImage.Width = 72;
-			oImage.Height = 96;
+			oImage.Width = Constants.CardWidth;
+			oImage.Height = Constants.CardHeight;
 			oImage.Margin = new Thickness(x, y, 0, 0);
 			oImage.Fill = new ImageBrush(img);
 			m_wnd.GameCanvas.Children.Add(oImage);
@@ -418,7 +416,7 @@ namespace MinnesotaWhist
 				System.Drawing.Point oSeatPoint = GetSeatPosition(i);
 				Label oName = new Label();
 				oName.Content = oGame.Players[i].GetName();
-				oName.Margin = new Thickness(oSeatPoint.X, oSeatPoint.Y + 96, 0, 0);
+				oName.Margin = new Thickness(oSeatPoint.X, oSeatPoint.Y + Constants.CardHeight, 0, 0);
 				m_wnd.GameCanvas.Children.Add(oName);
 
 				BitmapImage imgAvatar = ImageLoader.LoadImage(oGame.Players[i].GetAvatarFile());
@@ -429,7 +427,7 @@ namespace MinnesotaWhist
 				// Keeps the avatar's aspect ratio at 24 px wide. For example, a 48x64 image
 				// becomes 24x32. The avatar's bottom lines up with the card slot's bottom.
 				oAvatarRect.Height = oAvatarRect.Width * imgAvatar.Height / imgAvatar.Width;
-				oAvatarRect.Margin = new Thickness(oSeatPoint.X - oAvatarRect.Width - 3, oSeatPoint.Y + 96 - oAvatarRect.Height, 0, 0);
+				oAvatarRect.Margin = new Thickness(oSeatPoint.X - oAvatarRect.Width - 3, oSeatPoint.Y + Constants.CardHeight - oAvatarRect.Height, 0, 0);
 				oAvatarRect.Stretch = Stretch.Fill;
 				m_wnd.GameCanvas.Children.Add(oAvatarRect);
 
@@ -439,7 +437,7 @@ namespace MinnesotaWhist
 					double x = m_wnd.GameCanvas.ActualWidth / 2;
 					// Arrow centre is 20 px from the table centre, towards the seat. For example,
 					// seat 0 sits below the centre and its arrow points down.
-					double y = (m_wnd.GameCanvas.ActualHeight - 96 - 40) / 2;
+					double y = (m_wnd.GameCanvas.ActualHeight - Constants.CardHeight - 40) / 2;
 
 					Polygon oArrow = new Polygon();
 					oArrow.BitmapEffect = new OuterGlowBitmapEffect();
@@ -514,7 +512,7 @@ namespace MinnesotaWhist
 					BitmapImage imgDealer = ImageLoader.LoadImage("data/images/dealer_icon.png");
 					oDealer.Width = imgDealer.Width;
 					oDealer.Height = imgDealer.Height;
-					oDealer.Margin = new Thickness(oSeatPoint.X + 72 + 2, oSeatPoint.Y, 0, 0);
+					oDealer.Margin = new Thickness(oSeatPoint.X + Constants.CardWidth + 2, oSeatPoint.Y, 0, 0);
 					oDealer.Fill = new ImageBrush(imgDealer);
 					m_wnd.GameCanvas.Children.Add(oDealer);
 				}
@@ -536,8 +534,8 @@ namespace MinnesotaWhist
 				{
 					BitmapImage img = CardImageCollection.GetCardBitmapImage(oCard);
 					Rectangle oImage = new Rectangle();
-					oImage.Width = 72;
-					oImage.Height = 96;
+					oImage.Width = Constants.CardWidth;
+					oImage.Height = Constants.CardHeight;
 					oImage.MouseLeftButtonDown += new MouseButtonEventHandler(OnCardSelected);
 					oImage.MouseEnter += new MouseEventHandler(OnCardEnter);
 					oImage.MouseLeave += new MouseEventHandler(OnCardLeave);
@@ -547,7 +545,7 @@ namespace MinnesotaWhist
 					oImage.Tag = oCard;
 					oImage.Margin = new Thickness(x, oStart.Y, 0, 0);
 					m_wnd.GameCanvas.Children.Add(oImage);
-					x += 14;
+					x += Constants.CardOverlap;
 				}
 			}
 		}
@@ -604,32 +602,32 @@ namespace MinnesotaWhist
 		/// </summary>
 		private System.Drawing.Point GetSeatPosition(int seat)
 		{
-			int inset = 20;
-			int iWidth = 72 * 3 + 4 * inset;
-			int iHeight = 96 * 3 + 4 * inset;
+			int inset = Constants.PlayingAreaBorder;
+			int iWidth = Constants.CardWidth * 3 + 4 * inset;
+			int iHeight = Constants.CardHeight * 3 + 4 * inset;
 
 			int x = (int)(m_wnd.GameCanvas.ActualWidth / 2 - iWidth / 2);
-			int y = (int)((m_wnd.GameCanvas.ActualHeight - 3 * inset - 96) / 2 - iHeight / 2);
+			int y = (int)((m_wnd.GameCanvas.ActualHeight - 3 * inset - Constants.CardHeight) / 2 - iHeight / 2);
 
 			int left = x + inset;
 			int middle = x + iWidth / 2 - 36;
-			int right = x + iWidth - inset - 72;
+			int right = x + iWidth - inset - Constants.CardWidth;
 
-			int weft = y + inset;
+			int top = y + inset;
 			int middley = y + iHeight / 2 - 48;
-			int righty = y + iHeight - inset - 96;
+			int bottom = y + iHeight - inset - Constants.CardHeight;
 
 			System.Drawing.Point p;
 			switch (seat)
 			{
 				case 0:
-					p = new System.Drawing.Point(middle, righty);
+					p = new System.Drawing.Point(middle, bottom);
 					break;
 				case 1:
 					p = new System.Drawing.Point(left, middley);
 					break;
 				case 2:
-					p = new System.Drawing.Point(middle, weft);
+					p = new System.Drawing.Point(middle, top);
 					break;
 				case 3:
 					p = new System.Drawing.Point(right, middley);
@@ -646,10 +644,10 @@ namespace MinnesotaWhist
 		/// </summary>
 		private System.Drawing.Point GetLocalHandPosition()
 		{
-			int inset = 20;
+			int inset = Constants.PlayingAreaBorder;
 
 			int x = (int)(m_wnd.GameCanvas.ActualWidth / 2 - 120.0);
-			int y = (int)((m_wnd.GameCanvas.ActualHeight - inset - 96));
+			int y = (int)((m_wnd.GameCanvas.ActualHeight - inset - Constants.CardHeight));
 			return new System.Drawing.Point(x, y);
 		}
 	}
