@@ -14,7 +14,7 @@ namespace MinnesotaWhist
 		public static void LoadCards ( string sDeck )
 		{
 			// Load all 52 cards and 1 card back.
-			// Card images are in order of clubs, diamonds, hearts, spades, then back.
+			// Card images are in order of diamonds, spades, hearts, clubs, then back.
 
 			string sDeckPath = string.Format ( "data/cards/{0}", sDeck );
 			string sFilename = string.Empty;
